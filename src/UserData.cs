@@ -246,9 +246,9 @@ public class UserData : MonoBehaviour
 
 		FileStream fst = new FileStream (path + "//" + filename, FileMode.Open, FileAccess.Read);
 		// Marshal.SizeOf is the size of the in-memory struct, so only that many bytes are read; a
-		// shorter file leaves the tail zero and BytesToStruts rejects it.
+		// shorter file gives a shorter array, which BytesToStruts rejects.
 		byte[] bin = new byte[Marshal.SizeOf (stInfo)];
-		fst.Read (bin, 0, bin.Length);
+		Array.Resize (ref bin, fst.Read (bin, 0, bin.Length));
 		fst.Close ();
 		
 		stInfo = BytesToStruts (bin);
