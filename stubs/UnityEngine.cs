@@ -109,16 +109,18 @@ namespace UnityEngine
 				m.Invoke (c, BindingFlags.DoNotWrapExceptions, null, m.GetParameters ().Length == 0 ? null : new[] { arg }, null);
 		}
 
-		private static void Each (string method)
+		private static void Each (Behaviour[] behaviours, string method)
 		{
-			foreach (Behaviour b in components.OfType<Behaviour> ().ToArray ())
+			foreach (Behaviour b in behaviours)
 				if (b.enabled && b.started)
 					Send (b, method, null);
 		}
 
 		public static void Frame ()
 		{
-			foreach (Behaviour b in components.OfType<Behaviour> ().ToArray ()) {
+			// Scripts add no components during a frame, so one list serves every phase.
+			Behaviour[] all = components.OfType<Behaviour> ().ToArray ();
+			foreach (Behaviour b in all) {
 				if (b.awake)
 					continue;
 				b.awake = true;
@@ -126,15 +128,15 @@ namespace UnityEngine
 				if (b.enabled)
 					Send (b, "OnEnable", null);
 			}
-			foreach (Behaviour b in components.OfType<Behaviour> ().Where (b => b.enabled && !b.started).ToArray ()) {
+			foreach (Behaviour b in all.Where (b => b.enabled && !b.started).ToArray ()) {
 				b.started = true;
 				Send (b, "Start", null);
 			}
-			Each ("FixedUpdate");
-			Each ("Update");
+			Each (all, "FixedUpdate");
+			Each (all, "Update");
 			GUI.drawn.Clear ();
 			GUI.used = false;
-			Each ("OnGUI");
+			Each (all, "OnGUI");
 			Input.Clear ();
 			Time.time += Time.deltaTime;
 		}
