@@ -103,9 +103,11 @@ public class GameUIControl : MonoBehaviour
 		{
 			GameUI = GameUIEnum.UIFinish;
 		}
+		CheckBackKey ();
 	}
 
-	void FixedUpdate ()
+	// Called from Update, once a frame, since the key is down for just that frame.
+	void CheckBackKey ()
 	{
 		// Escape (the Android back key) toggles only between play and pause. Every other screen
 		// ignores it.

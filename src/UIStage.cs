@@ -18,6 +18,13 @@ public class UIStage : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
+		// The slide runs at about 600 design pixels per second, stops at x=36, and isn't reset, so
+		// later visits show the panel already in place. Truncating to int drops fractional steps;
+		// at 60 fps each frame adds 10. It steps here, as OnGUI runs for several events a frame.
+		m_texScoreBgX += (int)(Time.deltaTime * 600);
+		if (m_texScoreBgX > 36) {
+			m_texScoreBgX = 36;
+		}
 	}
 	
 	void OnGUI () {
@@ -26,13 +33,6 @@ public class UIStage : MonoBehaviour {
 		
 		GUI.DrawTexture(new Rect(0, 0, 640, 960), m_texBackground);
 		
-		// The slide runs at about 600 design pixels per second, stops at x=36, and isn't reset, so
-		// later visits show the panel already in place. Truncating to int drops fractional steps;
-		// at 60 fps each frame adds 10.
-		m_texScoreBgX += (int)(Time.deltaTime * 600);
-		if (m_texScoreBgX > 36) {
-			m_texScoreBgX = 36;
-		}
 		GUI.DrawTexture(new Rect(m_texScoreBgX, 154, 577, 546), m_texScoreBg);
 		
 		string strTitle = GameController.SharedInstance.localScore.ToString();

@@ -273,7 +273,7 @@ public class GameTests : IDisposable
 		Assert.Contains ("texture m_texCup 65,213,67,66", list);
 		Assert.Contains ("label \"Score 100\" FontSmall", list);
 		Assert.Equal (25, Game.Data.GetAchievementCount ());
-		string scrolled = Do ("drag 300 100 300 900", "drag 300 100 300 900", "drag 300 100 300 900");
+		string scrolled = Do ("drag 300 900 300 100", "drag 300 900 300 100", "drag 300 900 300 100");
 		Assert.Contains ("label \"Stage Mission 5\" FontBig", scrolled);
 		Assert.Contains ("label \"Head to stage 30\" FontSmall", scrolled);
 		Assert.Contains ("button StartButton", Do ("tap 567 912"));
