@@ -33,7 +33,7 @@ public class UIAchievement : MonoBehaviour
 			if (touch.phase == TouchPhase.Moved) {
 				// Dragging up scrolls down. The touch delta is in screen pixels, while the scroll
 				// position is in design units.
-				m_vecScrollPos.y += (float)touch.deltaPosition.y;
+				m_vecScrollPos.y += touch.deltaPosition.y;
 			}
 		}
 	}

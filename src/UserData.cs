@@ -137,18 +137,17 @@ public class UserData : MonoBehaviour
 			}
 			else if(i<15) {
 				achieveInfo.eConditionType = AchievementType.eATClearShot;
-				// i % 9 maps 10..14 to 1..5, just as i % 14 and i % 19 do for the next two groups.
-				achieveInfo.strTitle = "Clearshot Mission " + (i % 9).ToString ();
+				achieveInfo.strTitle = "Clearshot Mission " + (i - 9).ToString ();
 				achieveInfo.strContext = "Make " + achieveInfo.nCondition.ToString () + " ClearShots";
 			}
 			else if(i<20) {
 				achieveInfo.eConditionType = AchievementType.eATContinueGoal;
-				achieveInfo.strTitle = "Goals Mission " + (i % 14).ToString ();
+				achieveInfo.strTitle = "Goals Mission " + (i - 14).ToString ();
 				achieveInfo.strContext = "Continuous " + achieveInfo.nCondition.ToString () + " goals";
 			}
 			else if(i<25) {
 				achieveInfo.eConditionType = AchievementType.eATToStage;
-				achieveInfo.strTitle = "Stage Mission " + (i % 19).ToString ();
+				achieveInfo.strTitle = "Stage Mission " + (i - 19).ToString ();
 				achieveInfo.strContext = "Head to stage " + achieveInfo.nCondition.ToString ();
 			}
 			achieveInfo.bUnlock = false;
@@ -294,8 +293,7 @@ public class UserData : MonoBehaviour
 	{
 		if (nIndex < MAX_SCENES) {
 			m_arrUnlockSceneCost [nIndex] = 0;
-			// & 0x1f keeps the shift inside 0..31 as C# does for int shifts anyway.
-			stInfo.m_nUnlockSceneFlag |= (1 << (nIndex & 0x1f));
+			stInfo.m_nUnlockSceneFlag |= (1 << nIndex);
 			SaveData ();
 		}
 	}
@@ -323,8 +321,8 @@ public class UserData : MonoBehaviour
 			// Missions already unlocked when the list was built are skipped; bUnlock is not
 			// updated here, so repeated calls report the same new bits again.
 			if(!a.bUnlock && a.eConditionType == type && a.nCondition <= val) {
-				stInfo.m_nAchievementFlag |= (1<<(i & 0x1f));
-				c |= 1<<(i & 0x1f);
+				stInfo.m_nAchievementFlag |= (1<<i);
+				c |= 1<<i;
 			}
 		}
 		return c;
