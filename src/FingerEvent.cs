@@ -84,11 +84,11 @@ public class FingerEvent : MonoBehaviour
 		if (m_bDrag==true)
 			return;
 		
-		GameObject ba = _gameController.GetBasketball();
-		if (ba){
+		GameObject basketBall = _gameController.GetBasketball();
+		if (basketBall){
 			// Drag is cleared so the flight depends only on the ShootBall force.
-			ba.rigidbody.angularDrag = 0;
-			ba.rigidbody.drag = 0;
+			basketBall.rigidbody.angularDrag = 0;
+			basketBall.rigidbody.drag = 0;
 			
 			ShootBall(new Vector2(0, 1));
 			_gameController.LeaveBall();
@@ -127,11 +127,11 @@ public class FingerEvent : MonoBehaviour
 
 		m_bDrag = false;
 		
-		GameObject ba = _gameController.GetBasketball();
-		if (ba && ba.rigidbody!=null)
+		GameObject basketBall = _gameController.GetBasketball();
+		if (basketBall && basketBall.rigidbody!=null)
 		{
-			ba.rigidbody.angularDrag = 0;
-			ba.rigidbody.drag = 0;
+			basketBall.rigidbody.angularDrag = 0;
+			basketBall.rigidbody.drag = 0;
 			
 			Vector2 dir = fingerPos - _fingerDownPos;
 			if( fingerPos.y > Screen.height/2 )

@@ -48,20 +48,20 @@ public class UIAchievement : MonoBehaviour
 		// 665-tall view can scroll.
 		m_vecScrollPos = GUI.BeginScrollView (new Rect (44, 204, 551, 665), m_vecScrollPos, new Rect (0, 0, 500, m_nEscapeHeight * m_nTotalCnt));
 		GUILayout.BeginVertical ();
-		UserData.stAchievement _temp;
+		UserData.stAchievement achievement;
 		for (int i = 0; i < m_nTotalCnt; i++) {
 	
-			_temp = GameController.SharedInstance.Data.GetAchievementByIndex (i);
+			achievement = GameController.SharedInstance.Data.GetAchievementByIndex (i);
 			
 			// draw background
 			GUI.Label (new Rect (0, 0 + i * m_nEscapeHeight, 551, 100), m_texLabel);
 			// The cup icon appears only for unlocked entries. Locked rows show the plate and text
 			// only.
-			if (_temp.bUnlock) {
+			if (achievement.bUnlock) {
 				GUI.Label (new Rect (21, 9 + i * m_nEscapeHeight, 67, 66), m_texCup);
 			}
-			GUI.Label (new Rect (130, 16 + i*m_nEscapeHeight, 395, 26), _temp.strTitle, "FontBig");
-			GUI.Label (new Rect (130, 50 + i*m_nEscapeHeight, 400, 22), _temp.strContext, "FontSmall");
+			GUI.Label (new Rect (130, 16 + i*m_nEscapeHeight, 395, 26), achievement.strTitle, "FontBig");
+			GUI.Label (new Rect (130, 50 + i*m_nEscapeHeight, 400, 22), achievement.strContext, "FontSmall");
 		}
 		GUILayout.EndVertical ();
 		GUI.EndScrollView ();

@@ -22,7 +22,7 @@ public class UISelect : MonoBehaviour {
 	int m_nHeight;
 	float m_fMoveOff;
 	Vector2 m_vecBeginPos;
-	bool m_bTouchMoveing;
+	bool m_bTouchMoving;
 	private float m_fBottomLine;
 	
 	
@@ -36,7 +36,7 @@ public class UISelect : MonoBehaviour {
 		m_nOffset = m_nWidth + m_nSpace;
 		m_fMoveOff = 0;
 		m_nCurIndex = 0;
-		m_bTouchMoveing = false;
+		m_bTouchMoving = false;
 		// Touches below this screen-space line (270 design pixels from the bottom, since touch y
 		// counts from the bottom) are buttons, not swipes.
 		m_fBottomLine = GameUIControl.SharedInstance.ScaleHeight * 270; // texture size : 270
@@ -68,13 +68,13 @@ public class UISelect : MonoBehaviour {
 				// Every release, including a tap, reports the current index to the controller.
 				GameController.SharedInstance.SceneIndex = m_nCurIndex;
 				m_fMoveOff = 0;
-				m_bTouchMoveing = false;
+				m_bTouchMoving = false;
 			}
 			else if (Input.GetTouch(0).phase == TouchPhase.Moved) {
 				// The offset is in screen pixels, but it is drawn in design units, so the card
 				// lags or leads the finger when scale isn't 1.
 				m_fMoveOff = Input.GetTouch(0).position.x - m_vecBeginPos.x;
-				m_bTouchMoveing = true;
+				m_bTouchMoving = true;
 			}
 		}
 	}
@@ -94,7 +94,7 @@ public class UISelect : MonoBehaviour {
 			GUI.DrawTexture(new Rect(m_vecCenterLeft.x + m_nOffset * (i - m_nCurIndex) + m_fMoveOff, m_vecCenterLeft.y, m_nWidth, m_nHeight), m_listSelTex[i]);
 		}
 		// draw front
-		if (!m_bTouchMoveing) {
+		if (!m_bTouchMoving) {
 			GUI.DrawTexture(new Rect(2, 88, 639, 558), m_frontTex);
 		}
 		
@@ -121,7 +121,7 @@ public class UISelect : MonoBehaviour {
 				// buy was pressed.
 				return;
 			}//锁中
-		} else if (!m_bTouchMoveing) {
+		} else if (!m_bTouchMoving) {
 			if (GUI.Button ( new Rect(204, 691, 238, 128), "", "PlayButton") ) {
 				GameController.SharedInstance.PlayAudio(GameController.TypeOfAudio.AudioButton);
 				GameController.SharedInstance.Restart();

@@ -231,29 +231,29 @@ public class UserData : MonoBehaviour
 	{
 		// FileMode.Create truncates any old file, so the save always holds just one struct.
 		FileStream fst = new FileStream (path + "//" + filename, FileMode.Create, FileAccess.Write);
-		byte[] bin = StrutsToBytesArray (stInfo);
+		byte[] bin = StructToBytesArray (stInfo);
 		fst.Write (bin, 0, bin.Length);
 		fst.Close ();
 	}
 
 	void ReadFile(string path, string filename)
 	{
-		FileInfo fIndo = new FileInfo (path + "//" + filename); 
-		if (!fIndo.Exists) {
+		FileInfo fileInfo = new FileInfo (path + "//" + filename); 
+		if (!fileInfo.Exists) {
 			return;
 		}
 
 		FileStream fst = new FileStream (path + "//" + filename, FileMode.Open, FileAccess.Read);
 		// Marshal.SizeOf is the size of the in-memory struct, so only that many bytes are read; a
-		// shorter file gives a shorter array, which BytesToStruts rejects.
+		// shorter file gives a shorter array, which BytesToStruct rejects.
 		byte[] bin = new byte[Marshal.SizeOf (stInfo)];
 		Array.Resize (ref bin, fst.Read (bin, 0, bin.Length));
 		fst.Close ();
 		
-		stInfo = BytesToStruts (bin);
+		stInfo = BytesToStruct (bin);
 	}
 
-	byte[] StrutsToBytesArray(object structObj)
+	byte[] StructToBytesArray(object structObj)
 	{
 		int rawsize = Marshal.SizeOf(structObj);
 		IntPtr buffer = Marshal.AllocHGlobal(rawsize);
@@ -264,7 +264,7 @@ public class UserData : MonoBehaviour
 		return bytes;
 	}
 	
-	stUserInfo BytesToStruts(byte[] bytes)
+	stUserInfo BytesToStruct(byte[] bytes)
 	{
 		Type type = typeof(stUserInfo);
 		int rawsize = Marshal.SizeOf(type);
